@@ -376,32 +376,33 @@ public class AdsManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// This checks the networks in a fixed order and ignores the configured "rewardedVideo" list,
-	/// so it can return true for a network that ShowRewardedVideo will never try.
+	/// Only the networks of the configured "rewardedVideo" list count, the ones ShowRewardedVideo
+	/// tries.
 	/// </summary>
 	public bool IsRewardedVideoAvailable()
 	{
-		if (presageOptinVideo != null && presageOptinVideo.IsLoaded())
+		List<string> ads_networks = new List<string>(SecurePlayerPrefs.GetString("rewardedVideo", string.Empty, true).Split(','));
+		if (ads_networks.Contains(AdsProvider.Ogury.ToString()) && presageOptinVideo != null && presageOptinVideo.IsLoaded())
 		{
 			return true;
 		}
 
-		if (Advertisement.IsReady(unityRewardedVideoZoneID))
+		if (ads_networks.Contains(AdsProvider.UnityAds.ToString()) && Advertisement.IsReady(unityRewardedVideoZoneID))
 		{
 			return true;
 		}
 
-		if (!string.IsNullOrEmpty(adColonyAppID) && rewardedVideoADC != null)
+		if (ads_networks.Contains(AdsProvider.AdColony.ToString()) && !string.IsNullOrEmpty(adColonyAppID) && rewardedVideoADC != null)
 		{
 			return true;
 		}
 
-		if (Chartboost.hasRewardedVideo(ChartboostSDK.CBLocation.Default))
+		if (ads_networks.Contains(AdsProvider.Chartboost.ToString()) && Chartboost.hasRewardedVideo(ChartboostSDK.CBLocation.Default))
 		{
 			return true;
 		}
 
-		if (AppLovin.IsIncentInterstitialReady(null))
+		if (ads_networks.Contains(AdsProvider.AppLovin.ToString()) && AppLovin.IsIncentInterstitialReady(null))
 		{
 			return true;
 		}
@@ -436,8 +437,6 @@ public class AdsManager : MonoBehaviour {
 
             string[] ads_network = SecurePlayerPrefs.GetString("banner", string.Empty, true).Split(',');
             for (int i = 0; i < ads_network.Length; i++) {
-                // An Audience Network banner is shown in addition to any network later in the
-                // list, because this branch does not break out of the loop.
                 if (ads_network[i].Equals(AdsProvider.FB.ToString())) {
                     // Only one Audience Network banner exists at a time; a new request disposes
                     // the previous one whatever its index.
@@ -460,6 +459,7 @@ public class AdsManager : MonoBehaviour {
                         fbBannerAd.Show(fbBannerPosition);
                     };
                     fbBannerAd.LoadAd();
+                    break;
                 } else {
                     if (ads_network[i].Equals(AdsProvider.Admob.ToString())) {
                         // An Admob banner is created once per index and then only shown and

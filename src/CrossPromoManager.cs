@@ -79,14 +79,14 @@ public class CrossPromoManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Keeps an ad only if its ID appears as a substring of adsToShow. This is text matching, so ID
-	/// 12 is kept when the string contains "123".
+	/// Keeps an ad only if its ID is one of the comma-separated IDs of adsToShow.
 	/// </summary>
 	public void FilterOutExtraAds (string adsToShow)
 	{
+		string[] ids = adsToShow.Split (',');
 		crossPromoAds.RemoveAll (delegate (CrossPromoModel model)
 				{
-					return !(adsToShow.Contains (model.ID.ToString ()));
+					return Array.IndexOf (ids, model.ID.ToString ()) < 0;
 				}
 		);
 	}
@@ -241,6 +241,22 @@ public class CrossPromoManager : MonoBehaviour
 		}
 	}
 
+	void CacheInterstitial ()
+	{
+		CrossPromoModel model = GetInterstitialCrossPromo ();
+
+		if (model != null)
+		{
+			GameObject crossPromoInterPrefab = Resources.Load ("Prefabs/CrossPromoInterstitial") as GameObject;
+			GameObject go = Utility.CreateChildUI (crossPromoInterPrefab, transform);
+			crossPromoInter = go.GetComponent <CrossPromoInterstitialAdView> ();
+			crossPromoInter.OnCrossPromoInterCached += OnCrossPromoInterCachedEvent;
+			crossPromoInter.OnCrossPromoInterShown += OnCrossPromoInterShownEvent;
+			crossPromoInter.OnCrossPromoInterClosed += OnCrossPromoInterClosedEvent;
+			crossPromoInter.InitAd (model);
+		}
+	}
+
 	//---------------Get Random Cross Promos to Display------------------
 
 	CrossPromoModel GetInterstitialCrossPromo ()
@@ -253,6 +269,7 @@ public class CrossPromoManager : MonoBehaviour
 		CrossPromoModel selectedCrossPromo = null;
 
 		index = UnityEngine.Random.Range (0, crossPromoAds.Count);
+		selectedCrossPromo = crossPromoAds [index];
 		return selectedCrossPromo;
 	}
 
@@ -385,6 +402,7 @@ public class CrossPromoManager : MonoBehaviour
 		// them.
 		FilterOutExtraAds (SecurePlayerPrefs.GetString ("crossPromoIDs", string.Empty, true));
 		CacheListView ();
+		CacheInterstitial ();
 		LazyServerDataLoader.SharedInstance.FetchRemainingGenres (Configuration.SharedInstance.GameGenre, 1, -1);
 	}
 

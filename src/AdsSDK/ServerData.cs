@@ -1,4 +1,3 @@
-using Helpers;
 using Newtonsoft.Json;
 using Secure;
 using System;

@@ -21,7 +21,7 @@ namespace CrossPromoSDK
 
 		public CrossPromoModel Model { get; private set; }
 
-		void OnEnabld ()
+		void OnEnable ()
 		{
 			if (Model == null)
 			{
