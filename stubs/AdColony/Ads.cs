@@ -25,7 +25,9 @@ namespace AdColony
         static string[] zones = new string[0];
 
         public static event Action<InterstitialAd> OnRequestInterstitial;
+#pragma warning disable CS0067 // no ad stays long enough here to expire
         public static event Action<InterstitialAd> OnExpiring;
+#pragma warning restore CS0067
         public static event Action<string, bool, string, int> OnRewardGranted;
 
         public static void Configure(string appId, AppOptions appOptions, string[] zoneIds)
