@@ -14,7 +14,7 @@ using UnityEngine.SceneManagement;
 public abstract class Host : IDisposable
 {
     readonly TextWriter console = Console.Out;
-    StringWriter log = new StringWriter();
+    readonly StringWriter log = new StringWriter();
 
     protected Host()
     {
@@ -35,8 +35,7 @@ public abstract class Host : IDisposable
     protected string Printed()
     {
         string printed = log.ToString();
-        log = new StringWriter();
-        Console.SetOut(log);
+        log.GetStringBuilder().Clear();
         return printed;
     }
 

@@ -42,9 +42,16 @@ namespace UnityEngine
 
         static void Set<T>(Dictionary<string, T> values, string key, T value)
         {
-            DeleteKey(key);
+            Remove(key);
             values[key] = value;
             Save();
+        }
+
+        static void Remove(string key)
+        {
+            Data.ints.Remove(key);
+            Data.floats.Remove(key);
+            Data.strings.Remove(key);
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(Data.ints, key, defaultValue); }
@@ -66,9 +73,7 @@ namespace UnityEngine
 
         public static void DeleteKey(string key)
         {
-            Data.ints.Remove(key);
-            Data.floats.Remove(key);
-            Data.strings.Remove(key);
+            Remove(key);
             Save();
         }
 
