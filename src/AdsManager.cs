@@ -338,6 +338,7 @@ public class AdsManager : MonoBehaviour {
 				if (!string.IsNullOrEmpty(adColonyAppID) && rewardedVideoADC != null)
 				{
 					AdColony.Ads.ShowAd(rewardedVideoADC);
+					OnAdColonyVideoExpired(rewardedVideoADC);
 					isRewardedVideoShown = true;
 				}
 			}
@@ -462,8 +463,8 @@ public class AdsManager : MonoBehaviour {
                     break;
                 } else {
                     if (ads_network[i].Equals(AdsProvider.Admob.ToString())) {
-                        // An Admob banner is created once per index and then only shown and
-                        // hidden.
+                        // An Admob banner is created once per index, and again after it is
+                        // destroyed; in between it is only shown and hidden.
                         if (bannerView[index] != null) {
                             bannerView[index].Show();
                         } else {
@@ -566,6 +567,7 @@ public class AdsManager : MonoBehaviour {
             if (bannerView[index] != null) {
                 bannerView[index].Hide();
                 bannerView[index].Destroy();
+                bannerView[index] = null;
             } else if (fbBannerAd != null) {
                 fbBannerAd.Dispose();
             } else {
@@ -595,6 +597,7 @@ public class AdsManager : MonoBehaviour {
             if (bannerView[i] != null) {
                 bannerView[i].Hide();
                 bannerView[i].Destroy();
+                bannerView[i] = null;
             }
         }
 
@@ -798,6 +801,7 @@ public class AdsManager : MonoBehaviour {
                 }
             } else if (ads_network[i].Equals(AdsProvider.AdColony.ToString()) && !string.IsNullOrEmpty (adColonyAppID) && videoADC != null) {
 				AdColony.Ads.ShowAd (videoADC);
+				OnAdColonyVideoExpired (videoADC);
 				isInterstitialShown = true;
 			}
 
@@ -971,7 +975,7 @@ public class AdsManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// An expired ad is dropped and re-requested so a stale ad is never shown.
+	/// An expired or shown ad is dropped and re-requested so a stale or used ad is never shown.
 	/// </summary>
 	private void OnAdColonyVideoExpired (AdColony.InterstitialAd ad) {
 		if (ad.ZoneId.Equals (adColonyVideoZoneID)) {

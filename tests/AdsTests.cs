@@ -101,6 +101,28 @@ public class AdsTests : Host
     }
 
     [Fact]
+    public void AnAdColonyAdIsAskedForAgainAfterEachShow()
+    {
+        StartSplash();
+        int rewards = 0;
+        Ads.OnRewardedVideoCompleted += (reward) => rewards += reward;
+        SecurePlayerPrefs.SetString("rewardedVideo", "AdColony");
+        SecurePlayerPrefs.SetString("video", "AdColony");
+        Printed();
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.True(Ads.IsRewardedVideoAvailable());
+            Assert.True(Ads.ShowRewardedVideo());
+        }
+        Ads.ShowAds(Location.Paused);
+        Ads.ShowAds(Location.Paused);
+        string printed = Printed();
+        Assert.Equal(3, Count(printed, "AdColony: showed ad of zone adcolony-rewarded"));
+        Assert.Equal(2, Count(printed, "AdColony: showed ad of zone adcolony-video"));
+        Assert.Equal(3 * 50, rewards);
+    }
+
+    [Fact]
     public void RewardedVideoIsUnavailableWhenOnlyUnlistedNetworksAreReady()
     {
         StartSplash();
@@ -130,6 +152,19 @@ public class AdsTests : Host
         Assert.Contains("AdMob: destroyed banner", Printed());
         Ads.ShowBanner(1);
         Assert.Contains("AppLovin: showed banner at -30000,-40000", Printed());
+    }
+
+    [Fact]
+    public void ADestroyedAdMobBannerIsMadeAgainOnTheNextShow()
+    {
+        StartSplash();
+        Printed();
+        Ads.ShowBanner(1);
+        Ads.DestoryBanner(1);
+        Ads.ShowBanner(1);
+        Ads.DestroyAllBanners();
+        Ads.ShowBanner(1);
+        Assert.Equal(3, Count(Printed(), "AdMob: showed banner admob-banner-1 300x250"));
     }
 
     [Fact]

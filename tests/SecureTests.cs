@@ -1,3 +1,4 @@
+using System.IO;
 using Secure;
 using UnityEngine;
 using Xunit;
@@ -27,6 +28,15 @@ public class SecureTests : Host
         Assert.False(SecurePlayerPrefs.HasKey("int"));
         SecurePlayerPrefs.DeleteAll();
         Assert.False(SecurePlayerPrefs.HasKey("string"));
+
+        // A new start on a prefs file that holds values, whose first call is DeleteAll.
+        SecurePlayerPrefs.SetInt("coins", 77);
+        string earlier = PlayerPrefs.path;
+        PlayerPrefs.path = earlier + ".next";
+        File.Move(earlier, PlayerPrefs.path);
+        SecurePlayerPrefs.DeleteAll();
+        Assert.False(SecurePlayerPrefs.HasKey("coins"));
+        Assert.DoesNotContain("coins", File.ReadAllText(PlayerPrefs.path));
     }
 
     [Fact]

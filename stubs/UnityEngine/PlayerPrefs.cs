@@ -79,6 +79,7 @@ namespace UnityEngine
 
         public static void DeleteAll()
         {
+            storePath = path;
             store = new Store();
             Save();
         }

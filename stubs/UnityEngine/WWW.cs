@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not rebuilt): WWW downloads. There is no network: a URL is read
-// from <root>/<host>/<path>, and a missing file gives an error, as a 404 would.
+// from <root>/<host>/<path>, and a missing file or a malformed URL gives an error, as a 404 would.
 using System;
 using System.Buffers.Binary;
 using System.IO;
@@ -16,9 +16,9 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            Uri uri = new Uri(url);
-            string file = Path.Combine(root ?? string.Empty, uri.Host, uri.AbsolutePath.TrimStart('/'));
-            if (root != null && File.Exists(file))
+            Uri uri;
+            string file = root != null && Uri.TryCreate(url, UriKind.Absolute, out uri) ? Path.Combine(root, uri.Host, uri.AbsolutePath.TrimStart('/')) : null;
+            if (File.Exists(file))
             {
                 data = File.ReadAllBytes(file);
             }
