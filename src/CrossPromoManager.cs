@@ -96,8 +96,9 @@ public class CrossPromoManager : MonoBehaviour
 	/// </summary>
 	public bool ShowInterstitial ()
 	{
-		// Players who bought ad removal get no interstitial.
-		if (Secure.SecurePlayerPrefs.GetInt ("noads", 0, true) == 1)
+		// Players who bought ad removal get no interstitial, and nobody gets one while
+		// cross-promotion is off.
+		if (Secure.SecurePlayerPrefs.GetInt ("noads", 0, true) == 1 || !isCrossPromoEnabled)
 		{
 			return false;
 		}
@@ -269,7 +270,19 @@ public class CrossPromoManager : MonoBehaviour
 		CrossPromoModel selectedCrossPromo = null;
 
 		index = UnityEngine.Random.Range (0, crossPromoAds.Count);
-		selectedCrossPromo = crossPromoAds [index];
+		int checkedCount = 0;
+
+		// Walks the ads circularly from a random start, one lap at most, and takes the first one
+		// that is not this game and has a banner image.
+		while (selectedCrossPromo == null && checkedCount++ < crossPromoAds.Count)
+		{
+			if (crossPromoAds [index].ID != Configuration.SharedInstance.CrossPromoID &&
+			!string.IsNullOrEmpty (crossPromoAds [index].BannerImage.ImageURL))
+			{
+				selectedCrossPromo = crossPromoAds [index];
+			}
+			index = (index + 1) % crossPromoAds.Count;
+		}
 		return selectedCrossPromo;
 	}
 
@@ -289,10 +302,11 @@ public class CrossPromoManager : MonoBehaviour
 		int index = -1;
 		CrossPromoModel selectedCrossPromo = null;
 		index = UnityEngine.Random.Range (0, crossPromoAds.Count);
+		int checkedCount = 0;
 
-		// Walks the ads circularly from a random start and takes the first unused one that is not
-		// this game and has a banner image.
-		while (selectedCrossPromo == null)
+		// Walks the ads circularly from a random start, one lap at most, and takes the first unused
+		// one that is not this game and has a banner image; null when none is.
+		while (selectedCrossPromo == null && checkedCount++ < crossPromoAds.Count)
 		{
 
 			if (!crossPromoBanners.ContainsKey (crossPromoAds [index].ID) &&
@@ -323,8 +337,9 @@ public class CrossPromoManager : MonoBehaviour
 		int index = -1;
 		CrossPromoModel selectedCrossPromo = null;
 		index = UnityEngine.Random.Range (0, crossPromoAds.Count);
+		int checkedCount = 0;
 
-		while (selectedCrossPromo == null)
+		while (selectedCrossPromo == null && checkedCount++ < crossPromoAds.Count)
 		{
 			if (!crossPromoIcons.ContainsKey (crossPromoAds [index].ID) &&
 			crossPromoAds [index].ID != Configuration.SharedInstance.CrossPromoID &&
@@ -397,6 +412,8 @@ public class CrossPromoManager : MonoBehaviour
 	void OnDataLoadedSuccessEventHandler (List<CrossPromoModel> list)
 	{
 		ServerData.SharedInstance.OnDataLoadedSuccess -= OnDataLoadedSuccessEventHandler;
+		// A later genre's failure leaves this list as it is.
+		ServerData.SharedInstance.OnDataLoadedFailed -= OnDataLoadedFailedEventHandler;
 		crossPromoAds = list;
 		// Removes server ads that are not in the stored ID list before the list view is built from
 		// them.
@@ -495,7 +512,12 @@ public class CrossPromoManager : MonoBehaviour
 
 	void OnCrossPromoListShownHandler ()
 	{
-		crossPromoListView.OnCrossPromoListShown -= OnCrossPromoListShownHandler;
+		// The list raises this at each show and again when its items first report, so only the
+		// first call of a show counts.
+		if (isCrossPromoListDisplayed)
+		{
+			return;
+		}
 		isCrossPromoListDisplayed = true;
 		if (OnMoreGamesDisplayed != null)
 		{
@@ -515,7 +537,6 @@ public class CrossPromoManager : MonoBehaviour
 
 	void OnPlayGameClicked ()
 	{
-		crossPromoListView.OnCrossPromoPlayGameClicked -= OnPlayGameClicked;
 		// Hides the list and clears the displayed flag, so the next ShowMoreGamesIfLoaded
 		// reactivates it.
 		crossPromoListView.gameObject.SetActive (false);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using CrossPromoSDK;
+using Secure;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -48,10 +49,32 @@ public class CrossPromoTests : Host
         return views;
     }
 
-    [Fact]
-    public void TheManagerKeepsTheStoredGamesAndTheSecondGenreJoinsLater()
+    /// <summary>
+    /// A server folder with the example's ad settings and images, whose Racing genre holds this game
+    /// (101), a game with images (102) and one without (103), and whose Puzzle genre is empty.
+    /// </summary>
+    static string ServerWithAGameWithoutImages()
     {
-        StartTwice();
+        string folder = Directory.CreateTempSubdirectory().FullName;
+        foreach (string file in Directory.GetFiles(SplashScene.ServerFolder, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(folder, Path.GetRelativePath(SplashScene.ServerFolder, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        string games = Path.Combine(folder, "cross-promo.example", "games");
+        string game = "{{\"ID\":{0},\"GameName\":\"Game {0}\",\"AndroidID\":\"com.example.game{0}\",\"BannerImage\":{{\"ImageURL\":\"{1}\"}},\"IconImage\":{{\"ImageURL\":\"{1}\"}}}}";
+        string image = "https://cross-promo.example/images/blank.png";
+        File.WriteAllText(Path.Combine(games, "Racing.json"), "[" + string.Format(game, 101, image) + "," + string.Format(game, 102, image) + "," + string.Format(game, 103, string.Empty) + "]");
+        File.WriteAllText(Path.Combine(games, "Puzzle.json"), "[]");
+        return folder;
+    }
+
+    [Fact]
+    public void TheManagerKeepsTheStoredGamesAndLaterGenresJoinPastAFailedOne()
+    {
+        // The example's server has no Shooting genre.
+        StartTwice(genres: new[] { GameGenreType.Racing, GameGenreType.Shooting, GameGenreType.Puzzle });
         List<CrossPromoExitAdView> tiles = ShowExitDialog(6);
         List<long> shown = tiles.FindAll(tile => tile.gameObject.activeSelf).ConvertAll(tile => tile.Model.ID);
         shown.Sort();
@@ -80,25 +103,32 @@ public class CrossPromoTests : Host
     }
 
     [Fact]
-    public void TheMoreGamesListShowsOtherGamesAndPlayReleasesWaitingBanners()
+    public void TheMoreGamesListShowsOtherGamesAndPlayReleasesWaitingBannersAtEveryShow()
     {
         StartTwice();
         string printed = Printed();
         Assert.Equal(2, Count(printed, "CrossPromoListItemView.ShowAd"));
         Assert.DoesNotContain("ShowAd: Racing Rivals", printed);
-        Assert.True(Manager.IsMoreGamesDisplayed());
-
-        AdsManager.SharedInstance.ShowBanner(0);
-        Assert.DoesNotContain("showed banner", Printed());
         CrossPromoListItemView item = Object.FindObjectOfType<CrossPromoListItemView>();
         item.OnClickAd();
         Assert.Equal("market://details?id=" + item.Model.AndroidID, Application.openedURL);
 
         CrossPromoListView list = Object.FindObjectOfType<CrossPromoListView>();
-        list.OnPlayGameClicked();
-        Assert.False(list.gameObject.activeSelf);
-        Assert.False(Manager.IsMoreGamesDisplayed());
-        Assert.Contains("showed banner", Printed());
+        int displayed = 0;
+        Manager.OnMoreGamesDisplayed += () => displayed++;
+        for (int show = 1; show <= 2; show++)
+        {
+            Assert.True(Manager.IsMoreGamesDisplayed());
+            AdsManager.SharedInstance.ShowBanner(0);
+            Assert.DoesNotContain("showed banner", Printed());
+            list.OnPlayGameClicked();
+            Assert.False(list.gameObject.activeSelf);
+            Assert.False(Manager.IsMoreGamesDisplayed());
+            Assert.Contains("showed banner", Printed());
+
+            Assert.True(Manager.ShowMoreGamesIfLoaded());
+            Assert.Equal(show, displayed);
+        }
     }
 
     [Fact]
@@ -130,6 +160,28 @@ public class CrossPromoTests : Host
         Assert.Equal(page, Application.openedURL);
         Assert.NotEqual(101, view.Model.ID);
         Assert.Contains("Banner Displayed", Printed());
+    }
+
+    [Fact]
+    public void OnlyOtherGamesWithABannerImageArePickedAndAViewWithNoneLeftHides()
+    {
+        string server = ServerWithAGameWithoutImages();
+        StartTwice(server);
+        List<CrossPromoBannerAdView> banners = new List<CrossPromoBannerAdView> { BannerView(), BannerView() };
+        List<CrossPromoIconAdView> icons = new List<CrossPromoIconAdView> { IconView(), IconView() };
+        Frames(0.1f);
+        Assert.Equal(102, banners[0].Model.ID);
+        Assert.False(banners[1].gameObject.activeSelf);
+        Assert.Equal(102, icons[0].Model.ID);
+        Assert.False(icons[1].gameObject.activeSelf);
+
+        for (int start = 0; start < 20; start++)
+        {
+            Engine.Reset();
+            StartSplash(server);
+            Assert.True(Manager.ShowInterstitial());
+            Assert.Equal(102, Object.FindObjectOfType<CrossPromoInterstitialAdView>().Model.ID);
+        }
     }
 
     [Fact]
@@ -167,7 +219,7 @@ public class CrossPromoTests : Host
     }
 
     [Fact]
-    public void TheInterstitialIsCachedAfterTheDataAndShownOnce()
+    public void TheInterstitialIsCachedAfterTheDataAndShownOnceAndNotWithCrossPromoOff()
     {
         StartTwice();
         CrossPromoInterstitialAdView view = Object.FindObjectOfType<CrossPromoInterstitialAdView>();
@@ -180,5 +232,10 @@ public class CrossPromoTests : Host
         view.OnClickAd();
         Assert.False(view.gameObject.activeSelf);
         Assert.Equal("market://details?id=" + view.Model.AndroidID, Application.openedURL);
+
+        SecurePlayerPrefs.SetBool("enableCrossPromo", false);
+        Engine.Reset();
+        StartSplash();
+        Assert.False(Manager.ShowInterstitial());
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using CrossPromoSDK;
+using StarterPack;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -41,10 +43,14 @@ public abstract class Host : IDisposable
 
     protected static int Count(string text, string pattern) { return Regex.Matches(text, pattern).Count; }
 
-    /// <summary>Starts the splash scene and runs it until scene 1 is asked for.</summary>
-    protected static void StartSplash(string serverFolder = null)
+    /// <summary>Starts the splash scene, with other genres if given, and runs it until scene 1 is asked for.</summary>
+    protected static void StartSplash(string serverFolder = null, GameGenreType[] genres = null)
     {
         SplashScene.Build(serverFolder ?? SplashScene.ServerFolder);
+        if (genres != null)
+        {
+            Engine.Set(Configuration.SharedInstance, "gameGenre", genres);
+        }
         for (int frame = 0; frame < 1000 && SceneManager.requestedScene != 1; frame++)
         {
             Engine.Frame();
@@ -55,11 +61,11 @@ public abstract class Host : IDisposable
     /// A second start, which finds the first one's settings and cross-promo IDs stored, so the
     /// first genre's games pass the filter and the more-games list is built.
     /// </summary>
-    protected static void StartTwice()
+    protected static void StartTwice(string serverFolder = null, GameGenreType[] genres = null)
     {
-        StartSplash();
+        StartSplash(serverFolder, genres);
         Engine.Reset();
-        StartSplash();
+        StartSplash(serverFolder, genres);
     }
 
     protected static void Frames(float seconds)
