@@ -182,6 +182,7 @@ public class CrossPromoTests : Host
             Assert.True(Manager.ShowInterstitial());
             Assert.Equal(102, Object.FindObjectOfType<CrossPromoInterstitialAdView>().Model.ID);
         }
+        Directory.Delete(server, true);
     }
 
     [Fact]
