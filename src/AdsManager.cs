@@ -102,7 +102,7 @@ public class AdsManager : MonoBehaviour {
         if (SecurePlayerPrefs.GetInt("noads", 0, true) == 0) {
             interstitial = new GoogleMobileAds.Api.InterstitialAd(admobInterstitialID);
             AdRequest request = new AdRequest.Builder()
-            .AddExtra("npa", showPersonalizedAds ? "1" : "0")
+            .AddExtra("npa", showPersonalizedAds ? "0" : "1")
             .AddTestDevice("TEST_DEVICE_ID_1")
             .AddTestDevice("TEST_DEVICE_ID_2")
             .AddTestDevice("TEST_DEVICE_ID_3")
@@ -127,7 +127,7 @@ public class AdsManager : MonoBehaviour {
 
 		// Initialize Chartboost
 		Chartboost.CreateWithAppId (chartboostAppID, chartboostAppSignature);
-        Chartboost.restrictDataCollection(showPersonalizedAds);
+        Chartboost.restrictDataCollection(!showPersonalizedAds);
 
 		// Initialize AdColony
 		if (!string.IsNullOrEmpty (adColonyAppID))
@@ -325,7 +325,7 @@ public class AdsManager : MonoBehaviour {
 			}
 			else if (ads_networks[i].Equals(AdsProvider.UnityAds.ToString()))
 			{
-				if (Advertisement.IsReady())
+				if (Advertisement.IsReady(unityRewardedVideoZoneID))
 				{
 					ShowOptions options = new ShowOptions();
 					options.resultCallback = OnUnityRewardedVideoShown;
@@ -671,6 +671,10 @@ public class AdsManager : MonoBehaviour {
 			presageInterstitial.Load();
 		}
 
+        if (fbInterstitialAd != null) {
+            fbInterstitialAd.Dispose();
+        }
+        isFBInterstitialLoaded = false;
         fbInterstitialAd = new AudienceNetwork.InterstitialAd(fbInterstitialPlacementID);
         fbInterstitialAd.Register(gameObject);
 
@@ -696,9 +700,16 @@ public class AdsManager : MonoBehaviour {
             AppLovin.PreloadInterstitial(null);
         }
 
-		interstitial = new GoogleMobileAds.Api.InterstitialAd(admobInterstitialID);
-		AdRequest adRequest = new AdRequest.Builder().Build();
-		interstitial.LoadAd(adRequest);
+		// A loaded AdMob interstitial is kept; a used or failed one is destroyed and asked for
+		// again with the player's consent.
+		if (interstitial == null || !interstitial.IsLoaded()) {
+			if (interstitial != null) {
+				interstitial.Destroy();
+			}
+			interstitial = new GoogleMobileAds.Api.InterstitialAd(admobInterstitialID);
+			AdRequest adRequest = new AdRequest.Builder().AddExtra("npa", showPersonalizedAds ? "0" : "1").Build();
+			interstitial.LoadAd(adRequest);
+		}
 
 		if (!Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default))
 		{
@@ -763,8 +774,8 @@ public class AdsManager : MonoBehaviour {
             }
         }
 
-        // Every network is re-requested after a show attempt, whether or not anything was shown,
-        // so the next call has fresh inventory.
+        // Every network is cached again after a show attempt, whether or not anything was shown,
+        // so the next call has an ad ready.
         CacheInterstitialAds();
 	}
 

@@ -114,19 +114,18 @@ public class CrossPromoManager : MonoBehaviour
 	public bool LoadBannerAd (GameObject viewGO)
 	{
 		CrossPromoBannerAdView adView = viewGO.GetComponent <CrossPromoBannerAdView> ();
+		// The view is being reused. Its old entry and handlers are removed first, so it is
+		// registered only under its new game's ID and its old game can be picked again.
+		if (crossPromoBanners.ContainsValue (adView))
+		{
+			crossPromoBanners [adView.Model.ID].OnCrossPromoBannerClicked -= OnCrossPromoBannerClickedEvent;
+			crossPromoBanners [adView.Model.ID].OnCrossPromoBannerShown -= OnCrossPromoBannerShownEvent;
+			crossPromoBanners.Remove (adView.Model.ID);
+		}
 		CrossPromoModel model = GetBannerCrossPromo ();
 
 		if (model != null)
 		{
-			// The view is being reused. Its old entry and handlers are removed first, so it is
-			// registered only under its new game's ID.
-			if (crossPromoBanners.ContainsValue (adView))
-			{
-				crossPromoBanners [adView.Model.ID].OnCrossPromoBannerClicked -= OnCrossPromoBannerClickedEvent;
-				crossPromoBanners [adView.Model.ID].OnCrossPromoBannerShown -= OnCrossPromoBannerShownEvent;
-				crossPromoBanners.Remove (adView.Model.ID);
-			}
-
 			crossPromoBanners.Add (model.ID, adView);
 			adView.OnCrossPromoBannerClicked += OnCrossPromoBannerClickedEvent;
 			adView.OnCrossPromoBannerShown += OnCrossPromoBannerShownEvent;

@@ -55,6 +55,28 @@ public class AdsTests : Host
     }
 
     [Fact]
+    public void ConsentReachesTheNetworksAndEveryAdMobRequestAndALoadedInterstitialIsKept()
+    {
+        StartSplash();
+        SecurePlayerPrefs.SetInt("personalized_ads", 1, true);
+        Printed();
+        Ads.Init();
+        string printed = Printed();
+        Assert.Equal(1, Count(printed, "AdMob: loaded interstitial admob-interstitial-1 \\(npa=0, test device"));
+        Assert.Equal(1, Count(printed, "AdMob: loaded interstitial"));
+        Assert.Contains("Chartboost: restrict data collection False", printed);
+
+        // A video is shown first, and the interstitial it leaves loaded is kept; once shown, the
+        // interstitial is asked for again with the consent.
+        Ads.ShowAds(Location.PlayNext);
+        Assert.DoesNotContain("AdMob: loaded interstitial", Printed());
+        Ads.ShowAds(Location.PlayNext);
+        printed = Printed();
+        Assert.Contains("AdMob: showed interstitial", printed);
+        Assert.Contains("AdMob: loaded interstitial admob-interstitial-1 (npa=0)", printed);
+    }
+
+    [Fact]
     public void PlayNextShowsAVideoThenInterstitialsInOrderWithTheCoolDown()
     {
         StartSplash();

@@ -55,13 +55,7 @@ public class CrossPromoTests : Host
     /// </summary>
     static string ServerWithAGameWithoutImages()
     {
-        string folder = Directory.CreateTempSubdirectory().FullName;
-        foreach (string file in Directory.GetFiles(SplashScene.ServerFolder, "*", SearchOption.AllDirectories))
-        {
-            string copy = Path.Combine(folder, Path.GetRelativePath(SplashScene.ServerFolder, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
+        string folder = ServerCopy();
         string games = Path.Combine(folder, "cross-promo.example", "games");
         string game = "{{\"ID\":{0},\"GameName\":\"Game {0}\",\"AndroidID\":\"com.example.game{0}\",\"BannerImage\":{{\"ImageURL\":\"{1}\"}},\"IconImage\":{{\"ImageURL\":\"{1}\"}}}}";
         string image = "https://cross-promo.example/images/blank.png";
@@ -209,8 +203,18 @@ public class CrossPromoTests : Host
     [Fact]
     public void ExitTilesGetOneOtherGameEachRaiseTheirEventsAndEmptyTilesHide()
     {
-        StartSplash();
+        // Shown before the game list arrives, every tile hides; shown again after, each tile with a
+        // game shows.
+        SplashScene.Build(SplashScene.ServerFolder);
+        Engine.Frame();
         List<CrossPromoExitAdView> tiles = ShowExitDialog(3);
+        Assert.True(tiles.TrueForAll(tile => !tile.gameObject.activeSelf));
+        Frames(10);
+        GameObject dialog = tiles[0].transform.parent.gameObject;
+        dialog.SetActive(false);
+        dialog.SetActive(true);
+        Frames(0.1f);
+        Assert.True(tiles[0].gameObject.activeSelf && tiles[1].gameObject.activeSelf);
         Assert.Equal(2, Count(Printed(), "OnCrossPromoExitAdShownEvent: Icon Displayed"));
         Assert.NotEqual(tiles[0].Model.ID, tiles[1].Model.ID);
         Assert.False(tiles[2].gameObject.activeSelf);

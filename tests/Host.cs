@@ -68,6 +68,19 @@ public abstract class Host : IDisposable
         StartSplash(serverFolder, genres);
     }
 
+    /// <summary>A copy of the example's server folder, for a test to change.</summary>
+    protected static string ServerCopy()
+    {
+        string folder = Directory.CreateTempSubdirectory().FullName;
+        foreach (string file in Directory.GetFiles(SplashScene.ServerFolder, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(folder, Path.GetRelativePath(SplashScene.ServerFolder, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        return folder;
+    }
+
     protected static void Frames(float seconds)
     {
         for (float time = 0; time < seconds; time += 1f / 30)

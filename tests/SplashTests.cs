@@ -65,6 +65,19 @@ public class SplashTests : Host
     }
 
     [Fact]
+    public void SettingsWithoutASectionCountAsAFailedDownload()
+    {
+        string server = ServerCopy();
+        string settings = Path.Combine(server, "studio-two-ads.example", "starter-game", "data", "android.json");
+        File.WriteAllText(settings, File.ReadAllText(settings).Replace("adPlacements", "placements"));
+        StartSplash(server);
+        Assert.Contains("Does Data loaded from Server : False", Printed());
+        Assert.Equal("YOUR_UNITY_ADS_GAME_ID_ANDROID", AdKeysController.UnityAdsID);
+        Assert.Equal(1, SceneManager.requestedScene);
+        Directory.Delete(server, true);
+    }
+
+    [Fact]
     public void TestModeDownloadsNothingAndIPhoneAsksForItsOwnFile()
     {
         SplashScene.Build(SplashScene.ServerFolder);

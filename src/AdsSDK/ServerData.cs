@@ -79,7 +79,16 @@ namespace AdsSDK
                         }
                         else
                         {
-                            ParseData(content.text);
+                            // Settings that lack a section or field count as a failed download.
+                            try
+                            {
+                                ParseData(content.text);
+                            }
+                            catch (KeyNotFoundException)
+                            {
+                                OnDataFailedToLoad();
+                                yield break;
+                            }
                             SecurePlayerPrefs.SetString("_version", www.text);
 
                             if (OnDataLoaded != null)

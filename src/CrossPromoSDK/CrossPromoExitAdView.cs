@@ -42,8 +42,8 @@ namespace CrossPromoSDK
 		{
 			if (model != null)
 			{
-				gameObject.SetActive (true);
 				Model = model;
+				gameObject.SetActive (true);
 
 				// This handler removes itself on the first dialog show, so the shown event fires
 				// once per InitAd call.

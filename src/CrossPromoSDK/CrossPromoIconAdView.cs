@@ -59,6 +59,7 @@ namespace CrossPromoSDK {
 			if (model == null)
 			{
 				gameObject.SetActive (false);
+				return;
 			}
 
 			Model = model;

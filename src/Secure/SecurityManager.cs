@@ -63,6 +63,9 @@ namespace Secure
 			catch(InvalidCastException) {
 				value = default(ValueType);
 			}
+			catch(FormatException) {
+				value = default(ValueType);
+			}
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads (AdMob) plugin (an ad service: not rebuilt). An ad loads only
-// with a unit ID; a shown interstitial is used up; a banner prints its size and position.
+// with a unit ID; a loaded interstitial prints its request's settings; a shown or destroyed one is
+// used up; a banner prints its size and position.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,8 +35,10 @@ namespace GoogleMobileAds.Api
 
             public Builder AddTestDevice(string deviceId) { settings.Add("test device " + deviceId); return this; }
 
-            public AdRequest Build() { return new AdRequest(); }
+            public AdRequest Build() { return new AdRequest { settings = string.Join(", ", this.settings) }; }
         }
+
+        internal string settings;
     }
 
     public class InterstitialAd
@@ -48,8 +51,10 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             isLoaded = !string.IsNullOrEmpty(adUnitId);
-            if (isLoaded) Debug.Log("AdMob: loaded interstitial " + adUnitId);
+            if (isLoaded) Debug.Log("AdMob: loaded interstitial " + adUnitId + " (" + request.settings + ")");
         }
+
+        public void Destroy() { isLoaded = false; }
 
         public bool IsLoaded() { return isLoaded; }
 
