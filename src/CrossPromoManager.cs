@@ -365,13 +365,14 @@ public class CrossPromoManager : MonoBehaviour
 
 		int currentIndex = index;
 
-		// Walks circularly from a random start and collects up to 5 ads, skipping this game. The
-		// walk stops after one full lap.
+		// Walks circularly from a random start and collects up to 5 ads, skipping this game and any
+		// without an icon image (its item would never report cached). The walk stops after one
+		// full lap.
 		do
 		{
 			model = crossPromoAds [currentIndex];
 			currentIndex = (currentIndex + 1) % crossPromoAds.Count;
-			if (model.ID != Configuration.SharedInstance.CrossPromoID)
+			if (model.ID != Configuration.SharedInstance.CrossPromoID && !string.IsNullOrEmpty (model.IconImage.ImageURL))
 			{
 				modelList.Add (model);
 			}

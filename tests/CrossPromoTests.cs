@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using CrossPromoSDK;
 using Secure;
 using UnityEngine;
@@ -51,7 +52,7 @@ public class CrossPromoTests : Host
 
     /// <summary>
     /// A server folder with the example's ad settings and images, whose Racing genre holds this game
-    /// (101), a game with images (102) and one without (103), and whose Puzzle genre is empty.
+    /// (101), games with images (102, 201) and one without (103), and whose Puzzle genre is empty.
     /// </summary>
     static string ServerWithAGameWithoutImages()
     {
@@ -59,7 +60,7 @@ public class CrossPromoTests : Host
         string games = Path.Combine(folder, "cross-promo.example", "games");
         string game = "{{\"ID\":{0},\"GameName\":\"Game {0}\",\"AndroidID\":\"com.example.game{0}\",\"BannerImage\":{{\"ImageURL\":\"{1}\"}},\"IconImage\":{{\"ImageURL\":\"{1}\"}}}}";
         string image = "https://cross-promo.example/images/blank.png";
-        File.WriteAllText(Path.Combine(games, "Racing.json"), "[" + string.Format(game, 101, image) + "," + string.Format(game, 102, image) + "," + string.Format(game, 103, string.Empty) + "]");
+        File.WriteAllText(Path.Combine(games, "Racing.json"), "[" + string.Format(game, 101, image) + "," + string.Format(game, 102, image) + "," + string.Format(game, 103, string.Empty) + "," + string.Format(game, 201, image) + "]");
         File.WriteAllText(Path.Combine(games, "Puzzle.json"), "[]");
         return folder;
     }
@@ -157,24 +158,26 @@ public class CrossPromoTests : Host
     }
 
     [Fact]
-    public void OnlyOtherGamesWithABannerImageArePickedAndAViewWithNoneLeftHides()
+    public void OnlyOtherGamesWithImagesArePickedOrListedAndAViewWithNoneLeftHides()
     {
         string server = ServerWithAGameWithoutImages();
         StartTwice(server);
-        List<CrossPromoBannerAdView> banners = new List<CrossPromoBannerAdView> { BannerView(), BannerView() };
-        List<CrossPromoIconAdView> icons = new List<CrossPromoIconAdView> { IconView(), IconView() };
+        Assert.True(Manager.ShowMoreGamesIfLoaded());
+        List<CrossPromoBannerAdView> banners = new List<CrossPromoBannerAdView> { BannerView(), BannerView(), BannerView() };
+        List<CrossPromoIconAdView> icons = new List<CrossPromoIconAdView> { IconView(), IconView(), IconView() };
         Frames(0.1f);
-        Assert.Equal(102, banners[0].Model.ID);
-        Assert.False(banners[1].gameObject.activeSelf);
-        Assert.Equal(102, icons[0].Model.ID);
-        Assert.False(icons[1].gameObject.activeSelf);
+        List<long> others = new List<long> { 102, 201 };
+        Assert.Equal(others, new List<long> { banners[0].Model.ID, banners[1].Model.ID }.OrderBy(id => id));
+        Assert.False(banners[2].gameObject.activeSelf);
+        Assert.Equal(others, new List<long> { icons[0].Model.ID, icons[1].Model.ID }.OrderBy(id => id));
+        Assert.False(icons[2].gameObject.activeSelf);
 
         for (int start = 0; start < 20; start++)
         {
             Engine.Reset();
             StartSplash(server);
             Assert.True(Manager.ShowInterstitial());
-            Assert.Equal(102, Object.FindObjectOfType<CrossPromoInterstitialAdView>().Model.ID);
+            Assert.Contains(Object.FindObjectOfType<CrossPromoInterstitialAdView>().Model.ID, others);
         }
         Directory.Delete(server, true);
     }
