@@ -52,19 +52,19 @@ namespace Secure
 		/// </summary>
 		/// <param name="encryptedText">Encrypted text.</param>
 		/// <param name="value">Value.</param>
-		public static void Decrypt<ValueType>(string encryptedText, out ValueType value)
+		public static void Decrypt<T>(string encryptedText, out T value)
 		{
 			string text = string.Empty;
 			Decrypt(encryptedText, out text);
 
 			try{
-				value = (ValueType)Convert.ChangeType(text, typeof(ValueType));
+				value = (T)Convert.ChangeType(text, typeof(T));
 			}
 			catch(InvalidCastException) {
-				value = default(ValueType);
+				value = default(T);
 			}
 			catch(FormatException) {
-				value = default(ValueType);
+				value = default(T);
 			}
 		}
 
