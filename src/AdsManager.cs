@@ -138,10 +138,7 @@ public class AdsManager : MonoBehaviour {
             appOptions.GdprConsentString = showPersonalizedAds ? "1" : "0";
 			// Both zones must be registered here, or later RequestInterstitialAd calls for them
 			// cannot be served.
-			string[] array = new string[2];
-			array [0] = adColonyVideoZoneID;
-			array [1] = adColonyRewardedVideoZoneID;
-			AdColony.Ads.Configure (adColonyAppID, appOptions, array);
+			AdColony.Ads.Configure (adColonyAppID, appOptions, new string[] { adColonyVideoZoneID, adColonyRewardedVideoZoneID });
 		}
 
 		// Initialize Applovin

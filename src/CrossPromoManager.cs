@@ -265,10 +265,9 @@ public class CrossPromoManager : MonoBehaviour
 		{
 			return null;
 		}
-		int index = -1;
 		CrossPromoModel selectedCrossPromo = null;
 
-		index = UnityEngine.Random.Range (0, crossPromoAds.Count);
+		int index = UnityEngine.Random.Range (0, crossPromoAds.Count);
 		int checkedCount = 0;
 
 		// Walks the ads circularly from a random start, one lap at most, and takes the first one
@@ -298,9 +297,8 @@ public class CrossPromoManager : MonoBehaviour
 		{
 			return null;
 		}
-		int index = -1;
 		CrossPromoModel selectedCrossPromo = null;
-		index = UnityEngine.Random.Range (0, crossPromoAds.Count);
+		int index = UnityEngine.Random.Range (0, crossPromoAds.Count);
 		int checkedCount = 0;
 
 		// Walks the ads circularly from a random start, one lap at most, and takes the first unused
@@ -333,9 +331,8 @@ public class CrossPromoManager : MonoBehaviour
 		{
 			return null;
 		}
-		int index = -1;
 		CrossPromoModel selectedCrossPromo = null;
-		index = UnityEngine.Random.Range (0, crossPromoAds.Count);
+		int index = UnityEngine.Random.Range (0, crossPromoAds.Count);
 		int checkedCount = 0;
 
 		while (selectedCrossPromo == null && checkedCount++ < crossPromoAds.Count)
@@ -388,9 +385,8 @@ public class CrossPromoManager : MonoBehaviour
 			return null;
 		}
 
-		int index = -1;
 		List <CrossPromoModel> modelList = new List<CrossPromoModel> ();
-		index = UnityEngine.Random.Range (0, crossPromoAds.Count);
+		int index = UnityEngine.Random.Range (0, crossPromoAds.Count);
 		int checkedCount = 0;
 
 		// Each ad is visited at most once, so the result may hold fewer than count models.

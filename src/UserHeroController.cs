@@ -69,8 +69,7 @@ public class UserHeroController : MonoBehaviour {
             // A hero counts as unlocked when its metadata is not locked or its saved flag is 1.
             // The saved flag is keyed by array index, so reordering userHeroUnlockMeta moves saved
             // unlocks to other heroes.
-            bool result = !userHeroUnlockMeta[index].isLocked || PlayerPrefs.GetInt("_isHeroUnlocked" + index, 0) == 1;
-            return result;
+            return !userHeroUnlockMeta[index].isLocked || PlayerPrefs.GetInt("_isHeroUnlocked" + index, 0) == 1;
         }
         return false;
     }

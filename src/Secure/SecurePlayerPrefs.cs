@@ -13,12 +13,12 @@ namespace Secure
 
 		public static bool GetBool (string key, bool isEncrypted = true)
 		{
-			return GetInt (key, isEncrypted) == 1 ? true : false;
+			return GetInt (key, isEncrypted) == 1;
 		}
 
 		public static bool GetBool (string key, bool defaultValue, bool isEncrypted = true)
 		{
-			return GetInt (key, defaultValue ? 1 : 0, isEncrypted) == 1 ? true : false;
+			return GetInt (key, defaultValue ? 1 : 0, isEncrypted) == 1;
 		}
 
 		public static void SetInt (string key, int value, bool shouldEncrypt = true)
